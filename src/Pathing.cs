@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class Pathing
+{
+	//get whatever the applications data path is.
+	public static string AppDataPath
+	{
+		get
+		{
+			return Application.dataPath;
+		}
+	}
+	
+	public static string AppContentDataUri
+	{
+			get
+		{
+			// iOS and Android builds read bundled content from Raw; every other platform uses
+			// StreamingAssets.
+			if(Application.platform == RuntimePlatform.IPhonePlayer)
+			{
+				return AppDataPath + "/Raw";
+			}
+			if(Application.platform == RuntimePlatform.Android)
+			{
+				return AppDataPath + "/Raw";
+			}
+			
+			return AppDataPath + "/StreamingAssets";
+		}
+	}
+}
