@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Runs in the editor too, so every frame ShouldAssign stays true it repeats all the work below,
-/// including mesh randomising and collider adding.
+/// Runs in the editor too. Ticking ShouldAssign runs the work below once, then clears it.
 /// </summary>
 [ExecuteInEditMode]
 public class AssignMaterials : MonoBehaviour {
@@ -34,10 +33,9 @@ public Material RocksDessert;
 
     void Update () {
 
-        // Nothing here clears ShouldAssign, so the assignment keeps running each Update until it
-        // is unticked by hand.
         if (ShouldAssign)
         {
+            ShouldAssign = false;
             //Get references to objects
             GameObject TarRoad = GameObject.Find("RoadTar1");
             Transform RoadSideRigt_Tar = null;
@@ -176,8 +174,7 @@ public Material RocksDessert;
                 CurrentRocks = RocksDessert;
             }
 
-            // Randomising edits the shared mesh in place and adds on top of the current heights,
-            // so each repeated frame raises the vertices further.
+            // Randomising edits the shared mesh in place and adds on top of the current heights.
             if (RandomizeMeshes)
             {
                 // The right roadside gets half the roughening of the left side, and the dirt road
@@ -187,8 +184,7 @@ public Material RocksDessert;
                 RandomiseMesh(RoadDirt.gameObject, 0.2f, true);
             }
 
-            // Adds a new MeshCollider with no check for an existing one, so repeated runs stack
-            // colliders on RoadTarDual1.
+            // Adds a new MeshCollider with no check for an existing one.
             if (TarRoad)
             {
                 Transform RoadTarDual_1 = TarRoad.transform.Find("Side Objects/RoadTarDual1");

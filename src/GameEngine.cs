@@ -363,7 +363,7 @@ public class GameEngine : MonoBehaviour {
 		
 	public static AudioSource PlaySound (string SoundToPlay, bool Loop) {
 	
-		return PlaySound(SoundToPlay, false, true, -1f, 1f, Loop, true, false, true);
+		return PlaySound(SoundToPlay, false, true, 1f, 1f, Loop, true, false, true);
 		
 	}
 

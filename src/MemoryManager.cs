@@ -28,6 +28,9 @@ public class MemoryManager : MonoBehaviour
 	
 	public void ReceivedMemoryWarning(string message)
 	{		
+		foreach (GameObject ObjectToDestroy in ObjectsToDestroy)
+			Destroy(ObjectToDestroy);
+		ObjectsToDestroy.Clear();
 	}
 		
 	private static MemoryManager instance;

@@ -167,10 +167,11 @@ public class Menu : MonoBehaviour {
 	}
 	void OnDestroy()
 	{
-		GameEngine.DisplayClientMessageFunctions+=DisplayClientMessageFunction;
+		GameEngine.DisplayClientMessageFunctions-=DisplayClientMessageFunction;
 	}
 	void Start () {
 		ThisGameObject=gameObject;
+		GameEngine.DisplayClientMessageFunctions+=DisplayClientMessageFunction;
 		KeybordEntryText.Text=string.Empty;
 		
 		MusicSlider.AddValueChangedDelegate(MusicSliderValueChanged);

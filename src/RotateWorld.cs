@@ -28,4 +28,9 @@ public class RotateWorld : MonoBehaviour
 			RotateDirection = -Vector3.right;
 		}
 	}
+
+	void Update()
+	{
+		transform.Rotate(RotateDirection * RotationSpeed * Time.deltaTime);
+	}
 }

@@ -317,12 +317,6 @@ public class VehicleChassis : MonoBehaviour {
                 sidewaysSlip[i] = wh.sidewaysSlip;
             } 
 
-            // Because this check sits inside the loop, lean torque is added on every pass while no
-            // wheel has yet been found grounded this frame.
-            if (AmmountOfWheelsTouching == 0) {
-                rigidbody.AddTorque(Vector3.left * Lean); //lean
-            }    
-
             newLocalPosition.y -= offset;
 
             if (wheelTransform) {
@@ -366,6 +360,11 @@ public class VehicleChassis : MonoBehaviour {
                     wheelTransform.localRotation = Quaternion.Euler(wheelSpeeds[i], 0, 0);
                 }
             }
+        }
+
+        // Lean torque is added once a frame, when no wheel touches the ground.
+        if (AmmountOfWheelsTouching == 0) {
+            rigidbody.AddTorque(Vector3.left * Lean); //lean
         }
 
         // This converts metres per second to km/h: (v / 1000) * 3600 = v * 3.6.
