@@ -160,7 +160,7 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
 		}
 
-		internal static void SendMessage(GameObject go, string name, object arg, bool hasArg)
+		internal static void SendMessage(GameObject go, string name, object arg, bool hasArg, bool requireReceiver = true)
 		{
 			bool received = false;
 			foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToList())
@@ -171,7 +171,7 @@ namespace UnityEngine
 				received = true;
 				if (go.activeInHierarchy) Invoke(b, m, hasArg ? arg : null);
 			}
-			if (!received) Debug.LogError("SendMessage " + name + " has no receiver!");
+			if (!received && requireReceiver) Debug.LogError("SendMessage " + name + " has no receiver!");
 		}
 
 		internal static void AwakeOne(MonoBehaviour b)
@@ -182,16 +182,17 @@ namespace UnityEngine
 			if (b.enabled && !b.destroyed && b.owner.activeInHierarchy) Call(b, "OnEnable");
 		}
 
-		/// <summary>Awake and OnEnable for every script in the hierarchy that is active now.</summary>
-		internal static void Awaken(GameObject go)
+		/// <summary>Awake and OnEnable for every script in the hierarchy that is active now; with
+		/// reenable (an activated object), OnEnable again for scripts already awake.</summary>
+		internal static void Awaken(GameObject go, bool reenable = false)
 		{
 			if (go.prefab || !go.activeInHierarchy) return;
 			foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToList())
 			{
 				if (!b.awoken) AwakeOne(b);
-				else if (b.enabled) Call(b, "OnEnable");
+				else if (reenable && b.enabled) Call(b, "OnEnable");
 			}
-			foreach (Transform child in go.transform) Awaken(child.gameObject);
+			foreach (Transform child in go.transform) Awaken(child.gameObject, reenable);
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)

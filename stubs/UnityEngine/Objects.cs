@@ -92,6 +92,8 @@ namespace UnityEngine
 		public RequireComponent(Type type) { Required = type; }
 	}
 
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
 	[AttributeUsage(AttributeTargets.Class)]
 	public class ExecuteInEditMode : Attribute { }
 
@@ -130,7 +132,7 @@ namespace UnityEngine
 			if (active == value) return;
 			List<MonoBehaviour> before = Behaviours(true).Where(b => b.owner.activeInHierarchy).ToList();
 			active = value;
-			if (value) Engine.Awaken(this);
+			if (value) Engine.Awaken(this, true);
 			else foreach (MonoBehaviour b in before) if (b.awoken && b.enabled && !b.owner.activeInHierarchy) Engine.Call(b, "OnDisable");
 		}
 
@@ -193,6 +195,7 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, null, false); }
 		public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, value, true); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, value, true, options == SendMessageOptions.RequireReceiver); }
 
 		/// <summary>An active object by name, or by a "Parent/Child" path starting at any active object.</summary>
 		public static GameObject Find(string name)
