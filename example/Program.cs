@@ -104,7 +104,10 @@ static class Program
 				a.SendMessage("OnTriggerEnter", b.GetComponent<Collider>(), SendMessageOptions.DontRequireReceiver);
 				Frames(1);
 				break;
+			case "call": Call(w[1], w.Skip(2).ToArray()); Frames(1); break;
 			case "pick": MobileToolkit.selectedObject = Find(w[1]); break;
+			case "active": Find(w[1]).SetActive(w[2] == "true"); break;
+			case "sleep": Thread.Sleep((int)(Float(w[1]) * 1000)); Frames(1); break;
 			case "show": Show(w[1], w.Skip(2)); break;
 			case "prefs": foreach (string key in w.Skip(1)) Console.WriteLine("  pref " + key + "=" + PlayerPrefs.GetString(key)); break;
 			case "pathing": Console.WriteLine("  AppDataPath=" + Pathing.AppDataPath + " AppContentDataUri=" + Pathing.AppContentDataUri); break;
@@ -113,12 +116,27 @@ static class Program
 		}
 	}
 
+	/// <summary>A static method of the game, as a native plug-in or the editor would call it, picked by name and arguments.</summary>
+	static void Call(string spec, string[] args)
+	{
+		string[] parts = spec.Split('.');
+		foreach (MethodInfo m in ComponentType(parts[0]).GetMethods(BindingFlags.Public | BindingFlags.Static).Where(m => m.Name == parts[1] && m.GetParameters().Length == args.Length))
+		{
+			object[] values;
+			try { values = m.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray(); }
+			catch (FormatException) { continue; }
+			m.Invoke(null, values);
+			return;
+		}
+		throw new Exception("no method " + spec + " for these arguments");
+	}
+
 	static float Float(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
 	/// <summary>"@car" is the car in the scene; otherwise a name or "Parent/Child" path, inactive objects included.</summary>
 	static GameObject Find(string path)
 	{
-		if (path == "@car") return Vehicles.CurrentVehicleGO;
+		if (path.StartsWith("@car")) return path == "@car" ? Vehicles.CurrentVehicleGO : Vehicles.CurrentVehicleGO.transform.Find(path.Substring(5)).gameObject;
 		string[] parts = path.Split(new[] { '/' }, 2);
 		GameObject[] all = (GameObject[])UnityEngine.Object.FindObjectsOfTypeAll(typeof(GameObject));
 		foreach (GameObject go in all.Where(g => g.name == parts[0]).OrderBy(g => g.transform.parent == null ? 0 : 1).ThenBy(g => g.activeInHierarchy ? 0 : 1))
