@@ -100,6 +100,7 @@ static class Scenes
 		dust.AddComponent<ParticleEmitter>();
 		star = Engine.MakePrefab(Make("Star"));
 		bonus = Engine.MakePrefab(Make("BonusRound"));
+		bonus.AddComponent<SpriteText>().Text = "Bonus";
 		textItem = Engine.MakePrefab(Make("TextItem"));
 		textItem.AddComponent<SpriteText>();
 		curveItem = Engine.MakePrefab(Make("CurveItem"));

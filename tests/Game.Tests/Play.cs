@@ -46,12 +46,13 @@ static class Play
 		}
 	}
 
-	/// <summary>The text after "key=" on the last line that has it, after the last "> marker" line when given.</summary>
+	/// <summary>The text after "key=" on the last line that has it, or on the first one after the first "> marker" line.</summary>
 	public static string Value(string output, string key, string after = null)
 	{
 		string[] lines = output.Split('\n');
-		int from = after == null ? 0 : Array.FindLastIndex(lines, l => l.StartsWith("> " + after)) + 1;
-		string line = lines.Skip(from).LastOrDefault(l => l.Contains(key + "="));
+		int from = after == null ? 0 : Array.FindIndex(lines, l => l.StartsWith("> " + after)) + 1;
+		IEnumerable<string> found = lines.Skip(from).Where(l => l.Contains(key + "="));
+		string line = after == null ? found.LastOrDefault() : found.FirstOrDefault();
 		return line == null ? null : line.Substring(line.IndexOf(key + "=") + key.Length + 1).TrimEnd('\r');
 	}
 }
