@@ -28,6 +28,7 @@ static class Program
 				case "--port": Scenes.Port = int.Parse(args[++i]); break;
 				case "--fps": fps = float.Parse(args[++i], CultureInfo.InvariantCulture); break;
 				case "--seed": UnityEngine.Random.seed = int.Parse(args[++i]); break;
+				case "--settings": Scenes.SettingsFile = args[++i]; break;
 				case "--platform": Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), args[++i]); break;
 			}
 		}

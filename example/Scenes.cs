@@ -10,6 +10,7 @@ static class Scenes
 {
 	public static bool DebugMode, Device, Desktop;
 	public static int Port = 7780;
+	public static string SettingsFile = Path.Combine(System.AppContext.BaseDirectory, "Resources", "GameSettings.txt");
 
 	static readonly Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
 	static GameObject gameEngine, dust, star, bonus, textItem, curveItem, levelItem, lockedLevelItem, productButton, closeButton;
@@ -73,7 +74,7 @@ static class Scenes
 
 	public static void Register()
 	{
-		settings = File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "Resources", "GameSettings.txt"));
+		settings = File.ReadAllText(SettingsFile);
 		Engine.BeginBuild();
 		BuildPrefabs();
 		Engine.EndBuild();
