@@ -228,10 +228,10 @@ static class Program
 		if (v == null) return "null";
 		if (v is float) return ((float)v).ToString("0.###", CultureInfo.InvariantCulture);
 		if (v is AnimationCurve) return string.Join(" ", ((AnimationCurve)v).keys.Select(k => Format(k.time) + ":" + Format(k.value)));
+		if (v is UnityEngine.Object && !(UnityEngine.Object)v) return "null";
+		if (v is GameObject || v is Transform) return ((UnityEngine.Object)v).name;
 		if (v is AudioSource) return ((AudioSource)v).clip.name + "@" + Format(((AudioSource)v).pitch) + (((AudioSource)v).loop ? " looping" : "");
 		if (v is System.Collections.IEnumerable && !(v is string)) return "[" + string.Join(", ", ((System.Collections.IEnumerable)v).Cast<object>().Select(Format)) + "]";
-		if (v is UnityEngine.Object && !(UnityEngine.Object)v) return "null";
-		if (v is GameObject) return ((GameObject)v).name;
 		return Convert.ToString(v, CultureInfo.InvariantCulture);
 	}
 
@@ -250,6 +250,11 @@ static class Program
 			MemberInfo member;
 			Member(path, spec, out target, out member);
 			object value = member is FieldInfo ? ((FieldInfo)member).GetValue(target) : ((PropertyInfo)member).GetValue(target);
+			foreach (string part in spec.Split('.').Skip(2))
+			{
+				FieldInfo field = value.GetType().GetField(part);
+				value = field != null ? field.GetValue(value) : value.GetType().GetProperty(part).GetValue(value);
+			}
 			Console.WriteLine("  " + spec + "=" + Format(value));
 		}
 	}

@@ -100,6 +100,7 @@ static class Scenes
 		dust = Engine.MakePrefab(Make("Dust"));
 		dust.AddComponent<ParticleEmitter>();
 		star = Engine.MakePrefab(Make("Star"));
+		star.AddComponent<SpriteText>().Text = "*";
 		bonus = Engine.MakePrefab(Make("BonusRound"));
 		bonus.AddComponent<SpriteText>().Text = "Bonus";
 		textItem = Engine.MakePrefab(Make("TextItem"));
