@@ -44,11 +44,12 @@ public class StartAndMenuTests
 	[Fact]
 	public void SoundsPlayOnceAtATimeAndAreRemovedWhenDone()
 	{
-		string output = Play.Run(Play.ToMenu + "send GameEngine PlaySoundFromMessage Applause\nsend GameEngine PlaySoundFromMessage Applause\nshow GameEngine GameEngine.AllSoundsPlaying\nwait 3.1\nshow GameEngine GameEngine.AllSoundsPlaying\ncall GameEngine.PlaySound Applause true\nshow GameEngine GameEngine.AllSoundsPlaying\ncall GameEngine.PlaySound Missing\nsend GameEngine AdjustMusicVolumeFromMessage 0.3\nshow Sounds/Music AudioSource.volume\n");
+		string output = Play.Run(Play.ToMenu + "send GameEngine PlaySoundFromMessage Applause\nsend GameEngine PlaySoundFromMessage Applause\nshow GameEngine GameEngine.AllSoundsPlaying\nwait 3.1\nshow GameEngine GameEngine.AllSoundsPlaying\ncall GameEngine.PlaySound Applause true\nshow GameEngine GameEngine.AllSoundsPlaying\ncall GameEngine.PlaySound Missing\ncall GameEngine.PlaySoundPitch CarAlarm-1.5\ncall GameEngine.PlaySoundReverse crashcollision\nshow GameEngine GameEngine.AllSoundsPlaying\nsend GameEngine AdjustMusicVolumeFromMessage 0.3\nshow Sounds/Music AudioSource.volume\n");
 		Assert.Equal("[Applause@1]", Play.Value(output, "GameEngine.AllSoundsPlaying", "show GameEngine"));
 		Assert.Equal("[]", Play.Value(output, "GameEngine.AllSoundsPlaying", "wait 3.1"));
 		Assert.Equal("[Applause@1 looping]", Play.Value(output, "GameEngine.AllSoundsPlaying", "call GameEngine.PlaySound Applause true"));
 		Assert.Contains("Could not play sound: Missing. Add it to the list.", output);
+		Assert.Equal("[Applause@1 looping, CarAlarm@1.5, crashcollision@-1]", Play.Value(output, "GameEngine.AllSoundsPlaying", "call GameEngine.PlaySoundReverse"));
 		Assert.Equal("0.3", Play.Value(output, "AudioSource.volume"));
 	}
 
@@ -63,10 +64,11 @@ public class StartAndMenuTests
 	[Fact]
 	public void MenuModesChangeWhenTheirTweensEnd()
 	{
-		string output = Play.Run(Play.ToMenu + "wait 2\nsend Menu SettingsButtonPressed\nshow - Menu.MenuMode\nwait 1.1\nshow - Menu.MenuMode\nsend Menu HomeButtonPressedFromSettings\nwait 1.1\nsend Menu CreditsButtonPressed\nwait 1.1\nshow - Menu.MenuMode\nwait 1\nswipe up\nwait 1.1\nshow - Menu.MenuMode\nsend Menu UpgradeButtonPressed\nwait 2.6\nshow - Menu.MenuMode\nsend Menu HomeButtonPressedFromUpgrade\nwait 2.6\nsend Menu RightArrowPressed\nwait 0.1\nsend Menu StartButtonPressed\nwait 1.1\nshow - Menu.MenuMode\n");
+		string output = Play.Run(Play.ToMenu + "wait 2\nsend Menu SettingsButtonPressed\nshow - Menu.MenuMode\nwait 1.1\nshow - Menu.MenuMode\ncall Menu.SetModeHomeFromAnywhere\nwait 1.1\nshow - Menu.MenuMode\nsend Menu CreditsButtonPressed\nwait 1.1\nshow - Menu.MenuMode\nwait 1\nswipe up\nwait 1.1\nshow - Menu.MenuMode\nsend Menu UpgradeButtonPressed\nwait 2.6\nshow - Menu.MenuMode\nsend Menu HomeButtonPressedFromUpgrade\nwait 2.6\nsend Menu RightArrowPressed\nwait 0.1\nsend Menu StartButtonPressed\nwait 1.1\nshow - Menu.MenuMode\n");
 		string[] modes = { "Busy", "Settings", "Credits", "Home", "Upgrade" };
 		string[] after = { "send Menu SettingsButtonPressed", "wait 1.1", "send Menu CreditsButtonPressed", "swipe up", "send Menu UpgradeButtonPressed" };
 		for (int i = 0; i < modes.Length; i++) Assert.Equal(modes[i], Play.Value(output, "Menu.MenuMode", after[i]));
+		Assert.Equal("Home", Play.Value(output, "Menu.MenuMode", "call Menu.SetModeHomeFromAnywhere"));
 		Assert.Equal("Home", Play.Value(output, "Menu.MenuMode", "send Menu StartButtonPressed"));
 	}
 
