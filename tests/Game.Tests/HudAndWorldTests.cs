@@ -76,18 +76,19 @@ public class HudAndWorldTests
 	}
 
 	[Fact]
-	public void TheObjectPickedOnTheDesktopIsSetInactiveOnTheDevice()
+	public async Task TheObjectPickedOnTheDesktopIsSetInactiveOnTheDevice()
 	{
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
 		Task<string> device = Task.Run(() => Play.Run("wait 8\nsleep 4\nframes 2\nshow Menu/MainMenu/Credits\n", args: "--device --port " + port));
-		System.Threading.Thread.Sleep(1000);
+		await Task.Delay(1000);
 		string desktop = Play.Run("wait 8\nsleep 1.5\nshow - ClientServer.connected\nactive Menu/MainMenu/Credits false\npick Menu/MainMenu/Credits\nframes 2\n", args: "--desktop --port " + port);
 		Assert.Equal("True", Play.Value(desktop, "ClientServer.connected"));
-		Assert.Contains("Processing desktop command:Set Active False", device.Result);
-		Assert.Contains("Menu/MainMenu/Credits: active=False", device.Result);
+		string onDevice = await device;
+		Assert.Contains("Processing desktop command:Set Active False", onDevice);
+		Assert.Contains("Menu/MainMenu/Credits: active=False", onDevice);
 	}
 
 	[Fact]
