@@ -27,7 +27,6 @@ namespace UnityEngine
 	public class MeshFilter : Component
 	{
 		public Mesh sharedMesh;
-		public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
 	}
 
 	public class TextAsset : Object
@@ -41,11 +40,10 @@ namespace UnityEngine
 		readonly Color[] pixels;
 		public int width { get; private set; }
 		public int height { get; private set; }
-		public int AppliedCount { get; private set; }
 		public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
 		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
-		public void Apply() { AppliedCount++; }
+		public void Apply() { }
 	}
 
 	public enum LightShadows { None, Hard, Soft }
@@ -55,7 +53,6 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public float orthographicSize = 5;
 
 		/// <summary>Orthographic projection centred on the camera, Screen.height pixels for 2 * orthographicSize units.</summary>

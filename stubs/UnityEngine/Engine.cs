@@ -202,11 +202,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner)
-		{
-			foreach (Coroutine c in coroutines) if (c.Owner == (object)owner) c.Done = true;
-		}
-
 		static bool Advance(Coroutine c)
 		{
 			bool more;

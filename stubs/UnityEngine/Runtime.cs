@@ -145,7 +145,6 @@ namespace UnityEngine
 		public static string GetString(string key) { return Get(key) ?? ""; }
 		public static int GetInt(string key) { int v; return int.TryParse(Get(key), NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : 0; }
 		public static float GetFloat(string key) { float v; return float.TryParse(Get(key), NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0; }
-		public static bool HasKey(string key) { return Get(key) != null; }
 		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 
