@@ -75,19 +75,14 @@ static class Scenes
 	public static void Register()
 	{
 		settings = File.ReadAllText(SettingsFile);
+		GameEngine.GameSettings = settings;
 		Engine.BeginBuild();
 		BuildPrefabs();
 		Engine.EndBuild();
 		Engine.RegisterScene("Loading", BuildLoading);
 		Engine.RegisterScene("LevelChangeScene", () => Make("LevelChange").AddComponent<LevelChange>());
 		Engine.RegisterScene("Menu", BuildMenu);
-		foreach (string row in Block("Levels").Split('\n')) Engine.RegisterScene("Level" + row.Split(',')[0], BuildLevel);
-	}
-
-	static string Block(string name)
-	{
-		int start = settings.IndexOf("#" + name + " Start#\n") + name.Length + 9;
-		return settings.Substring(start, settings.IndexOf("#" + name + " End#") - 1 - start);
+		foreach (string row in GameEngine.GetSettingBlock("Levels").Split('\n')) Engine.RegisterScene("Level" + row.Split(',')[0], BuildLevel);
 	}
 
 	static void BuildPrefabs()
@@ -119,10 +114,10 @@ static class Scenes
 		closeButton = Engine.MakePrefab(Make("CloseStoreButton"));
 		Text("Label", closeButton, "Close");
 
-		foreach (string row in Block("Vehicles").Split('\n'))
+		foreach (string row in GameEngine.GetSettingBlock("Vehicles").Split('\n'))
 		{
 			string name = row.Split(',')[0];
-			int kind = Block("Vehicles").Split('\n').ToList().IndexOf(row);
+			int kind = GameEngine.GetSettingBlock("Vehicles").Split('\n').ToList().IndexOf(row);
 			Engine.RegisterResource("VehiclePrefabs/" + name, Vehicle(name, kind));
 			for (int n = 1; n <= 3; n++)
 			{
