@@ -121,7 +121,7 @@ static class Program
 	static void Call(string spec, string[] args)
 	{
 		string[] parts = spec.Split('.');
-		foreach (MethodInfo m in ComponentType(parts[0]).GetMethods(BindingFlags.Public | BindingFlags.Static).Where(m => m.Name == parts[1] && m.GetParameters().Length == args.Length))
+		foreach (MethodInfo m in Engine.FindType(parts[0]).GetMethods(BindingFlags.Public | BindingFlags.Static).Where(m => m.Name == parts[1] && m.GetParameters().Length == args.Length))
 		{
 			object[] values;
 			try { values = m.GetParameters().Select((p, i) => Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray(); }
@@ -190,16 +190,11 @@ static class Program
 		}
 	}
 
-	static Type ComponentType(string name)
-	{
-		return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name) ?? a.GetType("UnityEngine." + name)).First(t => t != null);
-	}
-
 	/// <summary>"Component.member" of the object at path, or a static member when path is "-".</summary>
 	static void Member(string path, string spec, out object target, out MemberInfo member)
 	{
 		string[] parts = spec.Split('.');
-		Type type = ComponentType(parts[0]);
+		Type type = Engine.FindType(parts[0]);
 		target = path == "-" ? null : (object)Find(path).GetComponent(type);
 		if (path != "-" && target == null) throw new Exception(path + " has no " + parts[0]);
 		const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy;

@@ -114,10 +114,10 @@ static class Scenes
 		closeButton = Engine.MakePrefab(Make("CloseStoreButton"));
 		Text("Label", closeButton, "Close");
 
-		foreach (string row in GameEngine.GetSettingBlock("Vehicles").Split('\n'))
+		string[] rows = GameEngine.GetSettingBlock("Vehicles").Split('\n');
+		for (int kind = 0; kind < rows.Length; kind++)
 		{
-			string name = row.Split(',')[0];
-			int kind = GameEngine.GetSettingBlock("Vehicles").Split('\n').ToList().IndexOf(row);
+			string name = rows[kind].Split(',')[0];
 			Engine.RegisterResource("VehiclePrefabs/" + name, Vehicle(name, kind));
 			for (int n = 1; n <= 3; n++)
 			{
@@ -150,7 +150,7 @@ static class Scenes
 		chassis.DustPrefab = dust;
 		chassis.wheelTransforms = new[] { "WheelFL", "WheelFR", "WheelRL", "WheelRR" }.Select((w, i) =>
 		{
-			GameObject wheel = Make(w, car, i % 2 == 0 ? -0.8f : 0.8f, 0);
+			GameObject wheel = Make(w, car);
 			wheel.transform.localPosition = new Vector3(i % 2 == 0 ? -0.8f : 0.8f, -0.3f, i < 2 ? 1.3f : -1.3f);
 			Make("Mesh", wheel).AddComponent<MeshFilter>();
 			return wheel.transform;

@@ -350,7 +350,8 @@ namespace UnityEngine
 			return (Object[])result;
 		}
 
-		internal static Type FindType(string name)
+		/// <summary>A component type by class name, engine types first ("AudioSource", "VehicleEngine").</summary>
+		public static Type FindType(string name)
 		{
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
