@@ -12,6 +12,8 @@ public class GameEngine : MonoBehaviour {
 
 	public delegate IEnumerator DisplayClientMessageFunction (string Title, string MessageToDisplay, bool ShowButton);
 	public static DisplayClientMessageFunction DisplayClientMessageFunctions;
+	// The client message on show, so a cancel or a newer message can take it down
+	private static IEnumerator ClientMessage;
 
 	#region variables
 	// Setup singleton pattern
@@ -80,8 +82,14 @@ public class GameEngine : MonoBehaviour {
 	
 	}
 	
-	// Cancel client message
+	// Cancel client message: stop its three-second wait and run its clear now
 	public static void CancelClientMessage () {
+	
+		if(ClientMessage != null){
+			Instance.StopCoroutine(ClientMessage);
+			ClientMessage.MoveNext();
+			ClientMessage = null;
+		}
 	
 	}
 	
@@ -110,7 +118,8 @@ public class GameEngine : MonoBehaviour {
 		CancelClientMessage();
 
 		if(DisplayClientMessageFunctions != null){
-			Instance.StartCoroutine(DisplayClientMessageFunctions(Title, MessageToDisplay, CloseButton));
+			ClientMessage = DisplayClientMessageFunctions(Title, MessageToDisplay, CloseButton);
+			Instance.StartCoroutine(ClientMessage);
 		}
 	}
 
@@ -237,6 +246,8 @@ public class GameEngine : MonoBehaviour {
 	}
 
 	public static void RateFromButton () {
+
+		Application.OpenURL("market://details?id=" + Application.bundleIdentifier);
 
 	}
 

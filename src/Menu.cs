@@ -334,7 +334,7 @@ public class Menu : MonoBehaviour {
 	void LevelSelectAButtonPressed()
 	{
 		BumperMode="Busy";
-		LevelSelectScrollBoxValueChanged(null);
+		LevelSelectScrollBox.SetSelectedItem(LevelSelectIndex);
 	}
 	
 	float VehicleSpecsScrollBoxPosistion;
@@ -703,6 +703,7 @@ public class Menu : MonoBehaviour {
 		Destroy(VehicleToLock.GetComponent<VehicleEngine>());
 		Destroy(VehicleToLock.GetComponent<EngineAudio>());
 		Destroy(VehicleToLock.GetComponent<VehicleAutoTransmission>());
+		Destroy(VehicleToLock.GetComponent<VehicleManualTransmission>());
 		Destroy(VehicleToLock.GetComponent<VehicleControl>());
 		Destroy(VehicleToLock.transform.Find("crashcolliders").gameObject);
 		

@@ -202,6 +202,11 @@ namespace UnityEngine
 			return c;
 		}
 
+		internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
+		{
+			foreach (Coroutine c in coroutines) if (c.Owner == owner && c.Routine == routine) c.Done = true;
+		}
+
 		static bool Advance(Coroutine c)
 		{
 			bool more;

@@ -82,6 +82,7 @@ namespace UnityEngine
 		internal bool awoken, started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
+		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine); }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]

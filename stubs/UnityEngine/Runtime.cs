@@ -30,6 +30,8 @@ namespace UnityEngine
 
 		/// <summary>Loads at the end of the frame.</summary>
 		public static void LoadLevel(string name) { Engine.RequestLoad(name); }
+		/// <summary>Opens nothing: prints the address.</summary>
+		public static void OpenURL(string url) { Console.WriteLine("Application.OpenURL: " + url); }
 	}
 
 	public static class Time
