@@ -98,6 +98,11 @@ static class Program
 				Frames(1);
 				break;
 			case "set": Set(w[1], w[2], w[3]); break;
+			case "mouse":
+				Input.Axes["Mouse X"] = Float(w[1]);
+				Input.Axes["Mouse Y"] = Float(w[2]);
+				Input.Axes["Mouse ScrollWheel"] = w.Count > 3 ? Float(w[3]) : 0;
+				break;
 			case "wheels": Wheels(Find(w[1]), Float(w[2]), w.Count > 3 ? w[3] : "air"); break;
 			case "trigger":
 				GameObject a = Find(w[1]), b = Find(w[2]);
@@ -190,14 +195,15 @@ static class Program
 		}
 	}
 
-	/// <summary>"Component.member" of the object at path, or a static member when path is "-".</summary>
-	static void Member(string path, string spec, out object target, out MemberInfo member)
+	/// <summary>"Component.member" (or "GameObject.member") of the object at path, or a static member when path is "-";
+	/// hidden members too unless only the Inspector's public ones are asked for.</summary>
+	static void Member(string path, string spec, bool publicOnly, out object target, out MemberInfo member)
 	{
 		string[] parts = spec.Split('.');
 		Type type = Engine.FindType(parts[0]);
-		target = path == "-" ? null : (object)Find(path).GetComponent(type);
+		target = path == "-" ? null : type == typeof(GameObject) ? Find(path) : (object)Find(path).GetComponent(type);
 		if (path != "-" && target == null) throw new Exception(path + " has no " + parts[0]);
-		const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy;
+		BindingFlags all = BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.FlattenHierarchy | (publicOnly ? 0 : BindingFlags.NonPublic);
 		member = (MemberInfo)type.GetField(parts[1], all) ?? type.GetProperty(parts[1], all);
 		if (member == null) throw new Exception(parts[0] + " has no " + parts[1]);
 	}
@@ -206,7 +212,7 @@ static class Program
 	{
 		object target;
 		MemberInfo member;
-		Member(path, spec, out target, out member);
+		Member(path, spec, true, out target, out member);
 		Type type = member is FieldInfo ? ((FieldInfo)member).FieldType : ((PropertyInfo)member).PropertyType;
 		object value;
 		if (type == typeof(Vector3)) { float[] v = text.Split(',').Select(Float).ToArray(); value = new Vector3(v[0], v[1], v[2]); }
@@ -243,7 +249,7 @@ static class Program
 		{
 			object target;
 			MemberInfo member;
-			Member(path, spec, out target, out member);
+			Member(path, spec, false, out target, out member);
 			object value = member is FieldInfo ? ((FieldInfo)member).GetValue(target) : ((PropertyInfo)member).GetValue(target);
 			foreach (string part in spec.Split('.').Skip(2))
 			{

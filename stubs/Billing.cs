@@ -1,5 +1,6 @@
 // Stand-in for the in-app billing plug-in behind the TBucks store: every purchase answers unpaid.
-// Only a test's own call to AnswerPaidForTests may make it answer paid.
+// Only a test's own call to AnswerPaidForTests may make it answer paid: it is internal, seen by the
+// test assembly alone.
 using UnityEngine;
 
 public class PurchasableItem
@@ -18,5 +19,5 @@ public static class Billing
 		return answerPaid;
 	}
 
-	public static void AnswerPaidForTests(bool paid) { answerPaid = paid; }
+	internal static void AnswerPaidForTests(bool paid) { answerPaid = paid; }
 }

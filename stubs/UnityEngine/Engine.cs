@@ -93,6 +93,7 @@ namespace UnityEngine
 			Time.time += dt;
 			Time.realtimeSinceStartup += dt;
 			Time.frameCount++;
+			FlushDestroy();
 			foreach (MonoBehaviour b in Behaviours.ToList())
 			{
 				if (b.started || b.destroyed || !b.awoken || !b.enabled || !b.owner.activeInHierarchy) continue;
