@@ -28,11 +28,11 @@ public class HudAndWorldTests
 	[Fact]
 	public void CamerasFollowAndTurn()
 	{
-		string output = Play.Run(Play.ToLevel1 + "show MainCamera\nshow ChaseCamera\nshow Sign Transform.eulerAngles\nset Terrain/Balloon Rigidbody.velocity 10,0,0\nset OrbitCamera MouseOrbit.enableOrbit false\nwait 5\nshow MainCamera\nshow ChaseCamera\nshow OrbitCamera MouseOrbit.Heading\nwait 8\nshow Menu/MainMenu/Home/RotatingWheel Transform.eulerAngles\n");
+		string output = Play.Run(Play.ToLevel1 + "show MainCamera\nshow ChaseCamera\nshow Sign Transform.eulerAngles\nset Terrain/Balloon Rigidbody.velocity 10,0,0\nmouse 30 0\nwait 5\nshow MainCamera\nshow ChaseCamera\nshow OrbitCamera MouseOrbit.Heading\n");
 		Assert.Contains("MainCamera: active=True position=(0.00, 4.00, -10.00)", output.Substring(output.IndexOf("> wait 5")));
 		Assert.Contains("ChaseCamera: active=True position=(10.00, 13.00, 0.00)", output);
 		Assert.Equal("(0.00, 170.00, 0.00)", Play.Value(output, "Transform.eulerAngles"));
-		Assert.Equal("0", Play.Value(output, "MouseOrbit.Heading"));
+		Assert.NotEqual("0", Play.Value(output, "MouseOrbit.Heading"));
 		string menu = Play.Run(Play.ToMenu + "show Menu/MainMenu/Home/RotatingWheel Transform.eulerAngles\nwait 1\nshow Menu/MainMenu/Home/RotatingWheel Transform.eulerAngles\n");
 		Assert.NotEqual(Play.Value(menu, "Transform.eulerAngles", "show"), Play.Value(menu, "Transform.eulerAngles", "wait 1"));
 	}
@@ -40,7 +40,7 @@ public class HudAndWorldTests
 	[Fact]
 	public void FpsCounterMemoryManagerAndDestroyAfterTimeDoTheirWork()
 	{
-		string fast = Play.Run(Play.ToLevel1 + "show Sun Light.shadows\nwait 0.1\nshow StartBanner\nsend MemoryManager ReceivedMemoryWarning low\nshow \"RoadDirtTrack1/Side Objects/rocks\"\nshow - MemoryManager.ObjectsToDestroy\n");
+		string fast = Play.Run(Play.ToLevel1 + "show Sun Light.shadows\nwait 0.1\nshow StartBanner\nsend MemoryManager ReceivedMemoryWarning low\nshow \"RoadDirtTrack1/Side Objects/rocks\"\nshow - MemoryManager.ObjectsToDestroy\n", meant: new[] { "host: no object StartBanner", "host: no object RoadDirtTrack1/Side Objects/rocks" });
 		Assert.Equal("Soft", Play.Value(fast, "Light.shadows"));
 		Assert.Contains("host: no object StartBanner", fast);
 		Assert.Contains("host: no object RoadDirtTrack1/Side Objects/rocks", fast);
@@ -69,6 +69,7 @@ public class HudAndWorldTests
 		Assert.Equal("False", Play.Value(output, "AssignMaterials.ShouldAssign"));
 		Assert.Equal("DirtRoadDirt (Material)", Play.Value(output, "Renderer.material", "show \"RoadDirtTrack1/Side Objects/RoadDirt1\""));
 		Assert.Equal("TreesDirt (Material)", Play.Value(output, "Renderer.material", "show \"RoadDirtTrack1/Side Objects/TreesLeft3\""));
+		Assert.Equal("True", Play.Value(output, "GameObject.isStatic"));
 		Assert.Equal("RocksDirt (Material)", Play.Value(output, "Renderer.material", "show \"RoadDirtTrack1/Side Objects/rocks\""));
 		string vertices = Play.Value(output, "MeshFilter.sharedMesh.vertices");
 		Assert.StartsWith("[(-12.00, 0.", vertices);

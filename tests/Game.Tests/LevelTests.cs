@@ -7,7 +7,7 @@ public class LevelTests
 	[Fact]
 	public void LevelStartSpawnsTheCarStartsTheTimerAndBringsInTheHud()
 	{
-		string output = Play.Run("frames 1\nload Level1\nframes 2\nshow - TimeCounter.CurrentTime\nshow MemoryManager MemoryManager.ObjectsToDestroy\nshow RoadDirtTrack1/Markers\nwait 3\nshow @car\nshow HUD/Timer\nshow HUD/TimeToBeat\nshow HUD/GoButton\nshow HUD/Hint\nshow - SmoothFollow.ShouldFollow Hud.LevelControlStatus\n");
+		string output = Play.Run("frames 1\nload Level1\nframes 2\nshow - TimeCounter.CurrentTime\nshow MemoryManager MemoryManager.ObjectsToDestroy\nshow RoadDirtTrack1/Markers\nwait 3\nshow @car\nshow HUD/Timer\nshow HUD/TimeToBeat\nshow HUD/GoButton\nshow HUD/Hint\nshow - SmoothFollow.ShouldFollow Hud.LevelControlStatus\n", meant: "host: no object RoadDirtTrack1/Markers");
 		Assert.Equal("0.033", Play.Value(output, "TimeCounter.CurrentTime"));
 		Assert.Equal("[Bootcamp Fence, rocks, rocksRight, rocksRightBig, GrassRight1, GrassLeft1, GrassOnRoad]", Play.Value(output, "MemoryManager.ObjectsToDestroy"));
 		Assert.Contains("host: no object RoadDirtTrack1/Markers", output);

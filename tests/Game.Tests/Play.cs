@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
 
 static class Play
 {
@@ -23,7 +25,8 @@ static class Play
 		return string.Join("\n", lines);
 	}
 
-	public static string Run(string script, string prefs = null, string args = "", string folder = null, Dictionary<string, string> env = null)
+	/// <summary>The host's output; an exception or a "host:" error line in it fails the test unless it holds one of the meant texts.</summary>
+	public static string Run(string script, string prefs = null, string args = "", string folder = null, Dictionary<string, string> env = null, params string[] meant)
 	{
 		folder = folder ?? Folder();
 		string prefsFile = Path.Combine(folder, "game.prefs");
@@ -42,6 +45,8 @@ static class Play
 			host.StandardInput.Write(script);
 			host.StandardInput.Close();
 			if (!host.WaitForExit(180000)) host.Kill();
+			foreach (string line in output.Result.Split('\n'))
+				if ((line.StartsWith("host: ") || Regex.IsMatch(line, @"^\w*Exception: ")) && !meant.Any(line.Contains)) Assert.Fail("error in the host's output: " + line);
 			return output.Result;
 		}
 	}

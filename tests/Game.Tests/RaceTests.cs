@@ -26,7 +26,7 @@ public class RaceTests
 	[Fact]
 	public void CrashCollidersPlayTheCrashSoundExceptForCoinsAndNoCrash()
 	{
-		string output = Play.Run(Play.ToLevel1 + "set Sign GameObject.tag NoCrash\ntrigger @car/crashcolliders Sign\ntrigger @car/crashcolliders Coin\nshow GameEngine GameEngine.AllSoundsPlaying\ntrigger @car/crashcolliders Finish\nshow GameEngine GameEngine.AllSoundsPlaying\n");
+		string output = Play.Run(Play.ToLevel1 + "set RoadDirt1 GameObject.tag NoCrash\ntrigger @car/crashcolliders RoadDirt1\ntrigger @car/crashcolliders Coin\nshow GameEngine GameEngine.AllSoundsPlaying\ntrigger @car/crashcolliders Finish\nshow GameEngine GameEngine.AllSoundsPlaying\n");
 		Assert.DoesNotContain("crashcollision", Play.Value(output, "GameEngine.AllSoundsPlaying", "show GameEngine"));
 		Assert.Contains("crashcollision", Play.Value(output, "GameEngine.AllSoundsPlaying", "trigger @car/crashcolliders Finish"));
 	}
@@ -34,7 +34,7 @@ public class RaceTests
 	[Fact]
 	public void TheCarCollectsCoins()
 	{
-		string output = Play.Run(Play.ToLevel1 + "trigger @car/crashcolliders Coin\ntrigger Coin Balloon\nshow HUD/TBucksCounter\nshow - Levels.CurrentLevel.Coins\nprefs TBucks\n", Play.Prefs("TBucks", 7));
+		string output = Play.Run(Play.ToLevel1 + "trigger @car/crashcolliders Coin\ntrigger Coin RoadDirt1\nshow HUD/TBucksCounter\nshow - Levels.CurrentLevel.Coins\nprefs TBucks\n", Play.Prefs("TBucks", 7));
 		Assert.Equal("8", Play.Value(output, "text ."));
 		Assert.Equal("8", Play.Value(output, "pref TBucks"));
 		Assert.Equal("1", Play.Value(output, "Levels.CurrentLevel.Coins"));

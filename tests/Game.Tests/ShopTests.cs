@@ -72,6 +72,7 @@ public class ShopTests
 		string output = Play.Run(Play.ToMenu + "send Menu ShowFreeScreen\nsend Menu RateButtonPressed\nwait 0.6\nshow TBucksCounter\nprefs GameWasRated\n");
 		Assert.Equal("250", Play.Value(output, "text ."));
 		Assert.Equal("1", Play.Value(output, "pref GameWasRated"));
+		Assert.Contains("Application.OpenURL: market://details?id=com.studio.game", output);
 	}
 
 	const string SignUp = Play.ToMenu + "send Menu ShowFreeScreen\nsend Menu NewsLetterSignup\nshow FreeTBucks\ntype Alice\nshow FreeTBucks\ntype {0}\nshow ClientMessage\nprefs TBucks\nwait 1\nshow FreeTBucks/NewsletterButton\n";
@@ -80,7 +81,7 @@ public class ShopTests
 	public void NewsletterSignUpGivesTBucksOnceAndRemovesTheButton()
 	{
 		string folder = Play.Folder();
-		string output = Play.Run(string.Format(SignUp, "alice@example.org"), folder: folder);
+		string output = Play.Run(string.Format(SignUp, "alice@example.org"), folder: folder, meant: "host: no object FreeTBucks/NewsletterButton");
 		Assert.Equal("Enter Your Name:", Play.Value(output, "text KeyboardPrompt", "show FreeTBucks"));
 		Assert.Equal("Enter Your Email Address:", Play.Value(output, "text KeyboardPrompt", "type Alice"));
 		Assert.Contains("Addnew.php?FirstName=Alice&LastName=+&Email=alice%40example.org", output);

@@ -56,9 +56,10 @@ public class StartAndMenuTests
 	[Fact]
 	public void ClientMessageShowsInTheMenuForThreeSeconds()
 	{
-		string output = Play.Run(Play.ToMenu + "send GameEngine DisplayWaitMessageFromMessage Hello\nshow ClientMessage\nwait 3.1\nshow ClientMessage\n");
+		string output = Play.Run(Play.ToMenu + "send GameEngine DisplayWaitMessageFromMessage Hello\nshow ClientMessage\nwait 2\ncall GameEngine.DisplayClientMessage Second two true\nwait 1.5\nshow ClientMessage\nwait 1.6\nshow ClientMessage\n");
 		Assert.Equal("Hello", Play.Value(output, "text Message", "show ClientMessage"));
-		Assert.Equal("", Play.Value(output, "text Message", "wait 3.1"));
+		Assert.Equal("two", Play.Value(output, "text Message", "wait 1.5"));
+		Assert.Equal("", Play.Value(output, "text Message", "wait 1.6"));
 	}
 
 	[Fact]
@@ -94,13 +95,14 @@ public class StartAndMenuTests
 	[Fact]
 	public void ShowroomShowsTheNextVehiclesSpecsLockAndPriceAndStopsScrollingWhenTouched()
 	{
-		string output = Play.Run(Play.ToMenu + "send Menu RightArrowPressed\nwait 4\nshow Menu/MainMenu/Home/VehicleSpecs UIScrollList.ScrollPosition\nshow Menu/MainMenu/Home/BuyButton\nsend Menu/MainMenu/Home/VehicleSpecs OnInput\nwait 2\nshow Menu/MainMenu/Home/VehicleSpecs UIScrollList.ScrollPosition\nsend Menu LeftArrowPressed\nsend Menu LeftArrowPressed\nwait 0.1\nshow - Vehicles.CurrentVehicleGO\n");
+		string output = Play.Run(Play.ToMenu + "send Menu RightArrowPressed\nwait 0.2\nshow ClientMessage\nwait 3.8\nshow Menu/MainMenu/Home/VehicleSpecs UIScrollList.ScrollPosition\nshow Menu/MainMenu/Home/BuyButton\nsend Menu/MainMenu/Home/VehicleSpecs OnInput\nwait 2\nshow Menu/MainMenu/Home/VehicleSpecs UIScrollList.ScrollPosition\nsend Menu LeftArrowPressed\nsend Menu LeftArrowPressed\nwait 0.1\nshow - Vehicles.CurrentVehicleGO\n");
 		Assert.Contains("text TextItem(Clone)=Buggy\n  text TextItem(Clone)=[Locked]", output);
 		Assert.Contains("text TextItem(Clone)=AWD\n  text TextItem(Clone)=Diff Type:\n  text TextItem(Clone)=LimitedSlip", output);
 		Assert.Contains("text TextItem(Clone)=1.6 Ton", output);
 		Assert.Contains("text TextItem(Clone)=348 at 4031RPM", output);
 		Assert.Equal("500", Play.Value(output, "text BuyButtonPrice"));
-		string before = Play.Value(output, "UIScrollList.ScrollPosition", "wait 4");
+		Assert.Equal("", Play.Value(output, "text Message"));
+		string before = Play.Value(output, "UIScrollList.ScrollPosition", "wait 3.8");
 		Assert.NotEqual("0", before);
 		Assert.Equal(before, Play.Value(output, "UIScrollList.ScrollPosition", "wait 2"));
 		Assert.Equal("Truck(Clone)", Play.Value(output, "Vehicles.CurrentVehicleGO"));
@@ -123,13 +125,14 @@ public class StartAndMenuTests
 	[Fact]
 	public void LevelSelectListsLevelsWithLocksStarsAndBonusAndLoadsThePickedOne()
 	{
-		string output = Play.Run(Play.ToMenu + "show LevelSelect UIScrollList.Count\nsend Menu StartButtonPressed\nwait 1.1\nsend Menu AdjustLevelsRight\nshow LevelSelect UIScrollList.ScrollPosition\nshow LevelSelect/LevelSelectListItem(Clone)/Star(Clone)\nselect LevelSelect 1\nwait 1.1\nscene\nshow - Levels.LastLevelPlayed\n", Play.Prefs("Level2Active", 1, "Level1Star1", 1));
+		string output = Play.Run(Play.ToMenu + "show LevelSelect UIScrollList.Count\nsend Menu StartButtonPressed\nwait 1.1\nsend Menu AdjustLevelsRight\nshow LevelSelect UIScrollList.ScrollPosition\nshow LevelSelect/LevelSelectListItem(Clone)/Star(Clone)\nsend Menu AdjustLevelsRight\nsend Menu LevelSelectAButtonPressed\nwait 1.1\nscene\nsend Menu AdjustLevelsLeft\nsend Menu LevelSelectAButtonPressed\nwait 1.1\nscene\nshow - Levels.LastLevelPlayed\n", Play.Prefs("Level2Active", 1, "Level1Star1", 1));
 		Assert.Equal("4", Play.Value(output, "UIScrollList.Count"));
 		Assert.Contains("text LevelSelectListItem(Clone)/LevelNameText=2", output);
 		Assert.Contains("text LockedLevelItem(Clone)/LevelDescriptionText=Bonus Run", output);
 		Assert.Contains("text LockedLevelItem(Clone)/BonusRound(Clone)=Bonus", output);
 		Assert.Contains("LevelSelect/LevelSelectListItem(Clone)/Star(Clone): active=True", output);
 		Assert.Equal("0.333", Play.Value(output, "UIScrollList.ScrollPosition"));
+		Assert.Equal("Menu", Play.Value(output, "scene", "send Menu LevelSelectAButtonPressed"));
 		Assert.Equal("Level2", Play.Value(output, "scene"));
 		Assert.Equal("2", Play.Value(output, "Levels.LastLevelPlayed"));
 	}
