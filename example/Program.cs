@@ -82,7 +82,7 @@ static class Program
 				Find(w[1]).SendMessage(w[2], w.Count > 3 ? Value(w[3]) : null);
 				Frames(1);
 				break;
-			case "touch": Touch(Find(w[1]), w[2] == "down"); break;
+			case "touch": Touch(Find(w[1]), w[2]); break;
 			case "swipe": Swipe(w[1]); break;
 			case "key":
 				Input.KeysDown.Add((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
@@ -162,13 +162,16 @@ static class Program
 		return s;
 	}
 
-	static void Touch(GameObject button, bool down)
+	/// <summary>A finger "down" or "up" on the button's middle, slid "off" it past its top-left corner, or "cancel"led by the system.</summary>
+	static void Touch(GameObject button, string how)
 	{
 		Camera cam = ((Buttonstates)UnityEngine.Object.FindObjectsOfType(typeof(Buttonstates))[0]).GUICam;
 		UIButton b = button.GetComponent<UIButton>();
 		Vector3 p = cam.WorldToScreenPoint(button.transform.position + (b.TopLeft + b.BottomRight) / 2);
-		Input.Touches.Add(new Touch { fingerId = 1, position = p, phase = down ? TouchPhase.Began : TouchPhase.Ended });
-		b.SetControlState(down ? UIButton.CONTROL_STATE.ACTIVE : UIButton.CONTROL_STATE.NORMAL);
+		Vector3 move = how == "off" ? cam.WorldToScreenPoint(button.transform.position + b.TopLeft * 3) - p : Vector3.zero;
+		TouchPhase phase = how == "down" ? TouchPhase.Began : how == "off" ? TouchPhase.Moved : how == "cancel" ? TouchPhase.Canceled : TouchPhase.Ended;
+		Input.Touches.Add(new Touch { fingerId = 1, position = p + move, deltaPosition = move, phase = phase });
+		b.SetControlState(how == "down" ? UIButton.CONTROL_STATE.ACTIVE : UIButton.CONTROL_STATE.NORMAL);
 		Frames(1);
 	}
 

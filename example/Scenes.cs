@@ -137,7 +137,7 @@ static class Scenes
 		return AnimationCurve.Linear(-1, -3.5f, 0, 0, 1, 3.5f * scale, 2, 2.2f * scale, 3, 1.5f * scale, 4, 1.1f * scale, 5, 0.9f * scale);
 	}
 
-	/// <summary>Kind 0 is rear-wheel drive, 1 all-wheel drive, 2 front-wheel drive with the manual gearbox.</summary>
+	/// <summary>Kind 0 is rear-wheel drive, 1 all-wheel drive, 2 front-wheel drive with the manual gearbox and one engine sound.</summary>
 	static GameObject Vehicle(string name, int kind)
 	{
 		GameObject car = Make(name);
@@ -159,7 +159,7 @@ static class Scenes
 		chassis.WindSound = With<AudioSource>("WindSound", car);
 		engine.torqueCurve = AnimationCurve.Linear(0, 0, 1000, 200, 4000, 350, 6000, 250);
 		engine.gearRatios = Ratios(1);
-		car.GetComponent<EngineAudio>().clips = new[] { Clip("EngineLow", 2), Clip("EngineMid", 2), Clip("EngineHigh", 2) };
+		car.GetComponent<EngineAudio>().clips = kind == 2 ? new[] { Clip("TruckEngine", 2) } : new[] { Clip("EngineLow", 2), Clip("EngineMid", 2), Clip("EngineHigh", 2) };
 		if (kind == 2) car.AddComponent<VehicleManualTransmission>();
 		else car.AddComponent<VehicleAutoTransmission>().exhaust = With<ParticleEmitter>("Exhaust", car);
 		car.AddComponent<VehicleControl>().speedDampening = AnimationCurve.Linear(0, 1, 30, 0.5f);
