@@ -72,8 +72,8 @@ public Camera GUICam;
     }
 
     /// <summary>
-    /// A state only changes when a touch begins or ends inside the button; a finger that slides off
-    /// before lifting leaves the button down.
+    /// A touch that begins inside the button presses it; one that ends or is cancelled inside it,
+    /// or slides off it, lets it go.
     /// </summary>
     private void ButtonDown(UIButton button, Touch touch, bool OldValue, out bool ButtonState)
     {
@@ -87,9 +87,18 @@ public Camera GUICam;
             }
         }
 
-        else if (touch.phase == TouchPhase.Ended)
+        else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
         {
             if (CalculateScreenRect(button).Contains(touch.position))
+            {
+                ButtonState = false;
+                return;
+            }
+        }
+
+        else if (touch.phase == TouchPhase.Moved)
+        {
+            if (CalculateScreenRect(button).Contains(touch.position - touch.deltaPosition) && !CalculateScreenRect(button).Contains(touch.position))
             {
                 ButtonState = false;
                 return;

@@ -29,8 +29,8 @@ public class EngineAudio : MonoBehaviour {
 	void Update () {
         if (clips.Length == 0) return;
 
-        // Keeping mix below 1 keeps index + 1 inside the clip array, because the top clip is
-        // always paired with the one below it.
+        // Keeping mix below 1 keeps index + 1 inside the clip array when there are two or more
+        // clips, because the top clip is always paired with the one below it. A single clip plays alone.
         mix = Mathf.Clamp(mix, 0.0f, 0.99999f);
 
         // Falling revs drop the sound at once, while rising revs ease in at lerpSpeed per second.
@@ -57,11 +57,11 @@ public class EngineAudio : MonoBehaviour {
         }
 
         sources[index].volume = 1.0f - weight;
-        sources[index + 1].volume = weight;
+        if (index + 1 < clips.Length) sources[index + 1].volume = weight;
         
         // The lower clip bends up as weight grows. The upper clip starts bent down by `bend` and
         // reaches pitch 1 at weight 1.
         sources[index].pitch = 1.0f + weight * bend;
-        sources[index + 1].pitch = 1.0f - (1.0f - weight) * bend;
+        if (index + 1 < clips.Length) sources[index + 1].pitch = 1.0f - (1.0f - weight) * bend;
 	}
 }

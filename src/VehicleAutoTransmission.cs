@@ -24,7 +24,8 @@ public class VehicleAutoTransmission : MonoBehaviour {
         if (reverse) {
             engine.gearIndex = -1;
         } else {
-            int index = engine.gearIndex;
+            // Leaving reverse goes back to first gear.
+            int index = Mathf.Max(engine.gearIndex, 1);
             // The car only shifts down above first gear. Each shift starts a one-second smoke
             // burst when an exhaust is assigned, and shifts can repeat every frame while RPM stays
             // outside the band.

@@ -265,7 +265,9 @@ public class VehicleChassis : MonoBehaviour {
             float offset = (i < 2) ? frontSuspensionDistance : rearSuspensionDistance;
 
             // Rear wheels are raised by the difference between the front and rear radius.
-            Vector3 localCentre = new Vector3((i%2 == 0) ? -frontWheelWidth/2 : frontWheelWidth/2, (i<2)? 0 : frontWheelRadius - rearWheelRadius, 0);
+            // Start shifted the collider sideways by the full wheel width; take it back off.
+            float wheelWidth = (i < 2) ? frontWheelWidth : rearWheelWidth;
+            Vector3 localCentre = new Vector3((i%2 == 0) ? -wheelWidth : wheelWidth, (i<2)? 0 : frontWheelRadius - rearWheelRadius, 0);
             Vector3 newLocalPosition = wc.transform.localPosition - localCentre;
 
             if (wc.GetGroundHit(out wh)) {
