@@ -93,8 +93,12 @@ public class MobileToolkit : MonoBehaviour {
 		string[] commandParts = Regex.Split(command, ",");
 		
 		// Lines run in order, so a selection must come before the Set Active lines that act on it.
-		// The first active match wins.
+		// The first active match wins. With none, only an earlier pick of the same name stays
+		// selected (an object set inactive before), so no unrelated object is set.
 		if(commandParts[0] == "Select GameObject"){
+			if(selectedObjectOnMobileDevice != null && selectedObjectOnMobileDevice.name != commandParts[1]){
+				selectedObjectOnMobileDevice = null;
+			}
 			GameObject[] allGameObjects = (GameObject.FindObjectsOfTypeAll(typeof(GameObject)) as GameObject[]);
 			foreach(GameObject go in allGameObjects){
 				if(go.activeInHierarchy && go.name == commandParts[1]){
@@ -105,12 +109,12 @@ public class MobileToolkit : MonoBehaviour {
 			}
 		}
 		
-		if(commandParts[0] == "Set Active True"){
+		if(commandParts[0] == "Set Active True" && selectedObjectOnMobileDevice != null){
 			Debug.Log("Set Active True");
 			selectedObjectOnMobileDevice.SetActive(true);
 		}
 		
-		if(commandParts[0] == "Set Active False"){
+		if(commandParts[0] == "Set Active False" && selectedObjectOnMobileDevice != null){
 			Debug.Log("Set Active False");
 			selectedObjectOnMobileDevice.SetActive(false);
 		}

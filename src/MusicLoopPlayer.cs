@@ -44,7 +44,11 @@ public class MusicLoopPlayer : MonoBehaviour
 		string CurrentCharacter = Sequence.Substring(CurrentLoop,1);
 		int LoopIndex = int.Parse(CurrentCharacter);
 		audio.clip = Loops[LoopIndex];
-		audio.volume = GameEngine.MusicVolume;
+		// A fade-out holds until FadeIn, also across loops.
+		if (Fading == false)
+		{
+			audio.volume = GameEngine.MusicVolume;
+		}
 		audio.Play();
 	}
 	

@@ -15,15 +15,15 @@ public class Pathing
 	{
 			get
 		{
-			// iOS and Android builds read bundled content from Raw; every other platform uses
-			// StreamingAssets.
+			// iOS builds read bundled content from Raw, Android builds from the assets inside the
+			// package; every other platform uses StreamingAssets.
 			if(Application.platform == RuntimePlatform.IPhonePlayer)
 			{
 				return AppDataPath + "/Raw";
 			}
 			if(Application.platform == RuntimePlatform.Android)
 			{
-				return AppDataPath + "/Raw";
+				return "jar:file://" + AppDataPath + "!/assets";
 			}
 			
 			return AppDataPath + "/StreamingAssets";

@@ -54,11 +54,12 @@ public class HudAndWorldTests
 	[Fact]
 	public void MusicLoopsPlayInSequenceChangeAndFade()
 	{
-		string output = Play.Run(Play.ToMenu + "show Sounds/Music AudioSource.clip\nwait 8.1\nshow Sounds/Music AudioSource.clip\ncall MusicLoopPlayer.ChangeSequence 22\nwait 8\nshow Sounds/Music AudioSource.clip\ncall MusicLoopPlayer.FadeOut 1\nwait 1.1\nshow Sounds/Music AudioSource.volume\ncall MusicLoopPlayer.FadeIn 1\nwait 1.1\nshow Sounds/Music AudioSource.volume\n");
+		string output = Play.Run(Play.ToMenu + "show Sounds/Music AudioSource.clip\nwait 8.1\nshow Sounds/Music AudioSource.clip\ncall MusicLoopPlayer.ChangeSequence 22\nwait 8\nshow Sounds/Music AudioSource.clip\ncall MusicLoopPlayer.FadeOut 1\nwait 1.1\nshow Sounds/Music AudioSource.volume\nwait 9\nshow Sounds/Music AudioSource.volume\ncall MusicLoopPlayer.FadeIn 1\nwait 1.1\nshow Sounds/Music AudioSource.volume\n");
 		Assert.Equal("MusicLoopB (AudioClip)", Play.Value(output, "AudioSource.clip", "show Sounds/Music"));
 		Assert.Equal("MusicLoopA (AudioClip)", Play.Value(output, "AudioSource.clip", "wait 8.1"));
 		Assert.Equal("MusicLoopC (AudioClip)", Play.Value(output, "AudioSource.clip", "call MusicLoopPlayer.ChangeSequence"));
 		Assert.Equal("0", Play.Value(output, "AudioSource.volume", "call MusicLoopPlayer.FadeOut"));
+		Assert.Equal("0", Play.Value(output, "AudioSource.volume", "wait 9"));
 		Assert.Equal("1", Play.Value(output, "AudioSource.volume", "call MusicLoopPlayer.FadeIn"));
 	}
 
@@ -83,9 +84,9 @@ public class HudAndWorldTests
 		probe.Start();
 		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
-		Task<string> device = Task.Run(() => Play.Run("wait 8\nsleep 4\nframes 2\nshow Menu/MainMenu/Credits\n", args: "--device --port " + port));
+		Task<string> device = Task.Run(() => Play.Run("wait 8\nactive Menu/MainMenu/Settings false\nsleep 4\nframes 2\nshow Menu/MainMenu/Credits\n", args: "--device --port " + port));
 		await Task.Delay(1000);
-		string desktop = Play.Run("wait 8\nsleep 1.5\nshow - ClientServer.connected\nactive Menu/MainMenu/Credits false\npick Menu/MainMenu/Credits\nframes 2\n", args: "--desktop --port " + port);
+		string desktop = Play.Run("wait 8\nsleep 1.5\nshow - ClientServer.connected\nactive Menu/MainMenu/Credits false\npick Menu/MainMenu/Credits\nframes 2\npick Menu/MainMenu/Settings\nframes 2\n", args: "--desktop --port " + port);
 		Assert.Equal("True", Play.Value(desktop, "ClientServer.connected"));
 		string onDevice = await device;
 		Assert.Contains("Processing desktop command:Set Active False", onDevice);
@@ -95,7 +96,7 @@ public class HudAndWorldTests
 	[Fact]
 	public void PathingAnswersTheDataPathsForThePlatform()
 	{
-		Assert.EndsWith("Data/Raw", Play.Run("pathing\n", args: "--platform Android").TrimEnd());
+		Assert.EndsWith("=jar:file://" + System.IO.Path.Combine(System.AppContext.BaseDirectory, "Data") + "!/assets", Play.Run("pathing\n", args: "--platform Android").TrimEnd());
 		Assert.EndsWith("Data/StreamingAssets", Play.Run("pathing\n").TrimEnd());
 	}
 }
