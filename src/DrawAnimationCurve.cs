@@ -10,8 +10,8 @@ public static string Draw(AnimationCurve SourceCurve, Texture2D EmptyTexture, Te
 	float XMax = 0f;
 
  	//Clear Texture
-     for (var i = 0; i <= EmptyTexture.width; i++) {
-         for (var j = 0; j <= EmptyTexture.height; j++) {
+     for (var i = 0; i < EmptyTexture.width; i++) {
+         for (var j = 0; j < EmptyTexture.height; j++) {
              				
 			Color color = new Color();
          	color = EmptyTexture.GetPixel(i,j); 			
@@ -24,7 +24,7 @@ public static string Draw(AnimationCurve SourceCurve, Texture2D EmptyTexture, Te
  	float XDifference = XTo - XFrom;
 	float YDifference = YTo - YFrom;
 
-	 for (var i = 0; i <= EmptyTexture.width; i++) {
+	 for (var i = 0; i < EmptyTexture.width; i++) {
 
 		 // Maps the pixel column to the curve's x range; with XFrom 0, XTo 8000 and 256 wide,
 		 // column 128 samples x = 4000.

@@ -207,30 +207,30 @@ public class GameEngine : MonoBehaviour {
 		}
 				
 		
-		// This branch reloads the scene and skips DontDestroyOnLoad and the volume setup.
+		// This branch wipes the saved game and reloads the scene; the setup below then runs on the
+		// wiped values, and DontDestroyOnLoad keeps this engine through the reload.
 		if(ResetGameOnStart){
 			Debug.Log("Resetting Game");
 			ResetGame();
 			PlayerPrefs.SetString("Game Version", GameVersionString);
-		} else {
-
-			Application.targetFrameRate = 60;
-			GameName = GetSettingBlock("App Name");
-			
-			// Preserve instances of this script throughout scenes
-			DontDestroyOnLoad(this);
-			// Adjust music and FX volume preferences
-			//Adjust volume - these values are from the spreadsheet
-			if(PlayerPrefs.GetInt("MusicVolumeAjusted") == 0){
-				PlayerPrefs.SetFloat("FXVolume", 1f);
-				PlayerPrefs.SetFloat("MusicVolume", 1f);
-				PlayerPrefs.SetInt("MusicVolumeAjusted", 1);
-			}
-			
-			FXVolume = PlayerPrefs.GetFloat("FXVolume");
-			MusicVolume = PlayerPrefs.GetFloat("MusicVolume");
-			RateThisApp();
 		}
+
+		Application.targetFrameRate = 60;
+		GameName = GetSettingBlock("App Name");
+		
+		// Preserve instances of this script throughout scenes
+		DontDestroyOnLoad(this);
+		// Adjust music and FX volume preferences
+		//Adjust volume - these values are from the spreadsheet
+		if(PlayerPrefs.GetInt("MusicVolumeAjusted") == 0){
+			PlayerPrefs.SetFloat("FXVolume", 1f);
+			PlayerPrefs.SetFloat("MusicVolume", 1f);
+			PlayerPrefs.SetInt("MusicVolumeAjusted", 1);
+		}
+		
+		FXVolume = PlayerPrefs.GetFloat("FXVolume");
+		MusicVolume = PlayerPrefs.GetFloat("MusicVolume");
+		RateThisApp();
 		
 	}
 
@@ -281,8 +281,8 @@ public class GameEngine : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Changes only the static value and the playing source. Unlike AdjustFXVolume, it saves
-	/// nothing to PlayerPrefs.
+	/// Changes the static value and the playing source, and saves it to PlayerPrefs as
+	/// AdjustFXVolume does.
 	/// </summary>
 	public static void AdjustMusicVolume(float Volume){
 		
@@ -292,6 +292,7 @@ public class GameEngine : MonoBehaviour {
 		MusicAudio.volume = Volume;
 	
 		MusicVolume = Volume;	
+		PlayerPrefs.SetFloat("MusicVolume", MusicVolume);
 
 	}
 

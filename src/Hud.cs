@@ -402,12 +402,12 @@ public class Hud : MonoBehaviour {
 	/// </summary>
 	void PauseButtonPressed()
 	{
+		//Hide the Hint if it's displayed, before the take-out tweens start on it
+		HideHint();
 		//Take out the buttons and Bring in the Level Controls
 		PromptForUpgrade();
 		//Pause the game timer
 		TimeCounter.PauseCounter();
-		//Hide the Hint if it's displayed
-		HideHint();
 	}
 	
 	

@@ -364,6 +364,7 @@ public class Menu : MonoBehaviour {
 		IgnoreFingerGestures();
 		
 		Music.audio.volume=MusicSlider.Value;
+		GameEngine.MusicVolume=MusicSlider.Value;
 		PlayerPrefs.SetFloat("MusicVolume",MusicSlider.Value);
 	}
 	void CreditsScrollBoxScrollDown()
