@@ -272,8 +272,8 @@ public Material RocksDessert;
     /// </summary>
     void RandomiseMesh(GameObject SourceMesh, float Multiplier, bool AddCollider)
     {
-        Mesh MeshMesh = SourceMesh.GetComponent<MeshFilter>().sharedMesh;
-        Vector3[] vertices = MeshMesh.vertices;
+        Mesh SharedMesh = SourceMesh.GetComponent<MeshFilter>().sharedMesh;
+        Vector3[] vertices = SharedMesh.vertices;
 
         for (int i = 0; i < vertices.Length; i++)
         {
@@ -296,7 +296,7 @@ public Material RocksDessert;
         }
 
         // Writing back to sharedMesh changes the mesh asset for every object that uses it.
-        MeshMesh.vertices = vertices;
+        SharedMesh.vertices = vertices;
 
         if (AddCollider)
         {

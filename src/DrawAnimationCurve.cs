@@ -5,7 +5,7 @@ public class DrawAnimationCurve  {
 public static string Draw(AnimationCurve SourceCurve, Texture2D EmptyTexture, Texture2D TargetTexture, float XFrom, float XTo, float YFrom, float YTo)
 {
 
-	//find max value for CSXAY:
+	//find max value for CurveValue:
 	float YMaximum = 0f;
 	float XMax = 0f;
 
@@ -29,17 +29,17 @@ public static string Draw(AnimationCurve SourceCurve, Texture2D EmptyTexture, Te
 		 // Maps the pixel column to the curve's x range; with XFrom 0, XTo 8000 and 256 wide,
 		 // column 128 samples x = 4000.
 		 float Xcalc = XFrom + i*(XDifference/EmptyTexture.width);
-		 float CSXAY = SourceCurve.Evaluate(Xcalc);
+		 float CurveValue = SourceCurve.Evaluate(Xcalc);
 
-		 // Equals height * CSXAY / YDifference, so the plot is scaled from zero, not from YFrom; a
+		 // Equals height * CurveValue / YDifference, so the plot is scaled from zero, not from YFrom; a
 		 // value of zero gives row 0.
-		 float ycalc = EmptyTexture.height/(YDifference/CSXAY);
+		 float ycalc = EmptyTexture.height/(YDifference/CurveValue);
 		 
 		 TargetTexture.SetPixel(i, (int)ycalc, Color.green);
 
-		 if (CSXAY > YMaximum)
+		 if (CurveValue > YMaximum)
 		 {
-		 	YMaximum = CSXAY;
+		 	YMaximum = CurveValue;
 		 	XMax = Xcalc;
 			
 		 }

@@ -164,11 +164,11 @@ public class GameEngine : MonoBehaviour {
 		string[] Lines = Regex.Split(GameSettingBlock, "\n");
 		foreach(string Line in Lines){
 			// Split by commas
-			string[] Fieldss = Regex.Split(Line, ",");
+			string[] LineFields = Regex.Split(Line, ",");
 			// The first row whose first value equals Name wins. With no match, the result is "Not
 			// Found".
-			if(Name == Fieldss[0]){
-				return Fieldss[FieldIndex];
+			if(Name == LineFields[0]){
+				return LineFields[FieldIndex];
 			}
 		}
 		return "Not Found";

@@ -44,10 +44,10 @@ public class LevelGameEngine : MonoBehaviour {
 		
 		// These side objects are queued on MemoryManager.ObjectsToDestroy instead of being
 		// destroyed here. GameObject.Find only sees active objects.
-		GameObject RoadPrefab2 = GameObject.Find("RoadDirtTrack1/Side Objects/Bootcamp Fence");
+		GameObject BootcampFence = GameObject.Find("RoadDirtTrack1/Side Objects/Bootcamp Fence");
 		
-		if(RoadPrefab2)
-			MemoryManager.ObjectsToDestroy.Add(RoadPrefab2);
+		if(BootcampFence)
+			MemoryManager.ObjectsToDestroy.Add(BootcampFence);
 	
 	
 		GameObject BootcampRocks = GameObject.Find("RoadDirtTrack1/Side Objects/rocks");

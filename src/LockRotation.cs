@@ -9,13 +9,13 @@ public class LockRotation : MonoBehaviour {
 	{
 	    
 	
-		Vector3 LocalEulerAngles;
+		Vector3 EulerAngles;
 		//Lock the euler angles
-		LocalEulerAngles = transform.eulerAngles;
+		EulerAngles = transform.eulerAngles;
 		// Each frame the world yaw is forced to Angle, in degrees, while the x and z rotation stay
 		// free.
-		LocalEulerAngles.y = Angle;
+		EulerAngles.y = Angle;
 		
-		transform.eulerAngles = LocalEulerAngles;
+		transform.eulerAngles = EulerAngles;
 	}
 }

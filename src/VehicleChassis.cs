@@ -76,17 +76,17 @@ public class VehicleChassis : MonoBehaviour {
 
         for (int i = 0; i < 4; ++i) {
             GameObject g = new GameObject("Wheel Collider " + i);
-            Vector3 zero;
+            Vector3 sideOffset;
 
             if (i == 0 || i == 1) {
                 // Each collider is shifted sideways from its visual wheel by the full wheel width,
                 // to the negative side for even indices.
-                zero = new Vector3((i%2 == 0) ? -frontWheelWidth:frontWheelWidth, 0, 0);
+                sideOffset = new Vector3((i%2 == 0) ? -frontWheelWidth:frontWheelWidth, 0, 0);
             } else {
-                zero = new Vector3((i%2 == 0) ? -rearWheelWidth:rearWheelWidth, 0, 0);
+                sideOffset = new Vector3((i%2 == 0) ? -rearWheelWidth:rearWheelWidth, 0, 0);
             }
 
-            g.transform.position = wheelTransforms[i].position + transform.TransformDirection(zero);
+            g.transform.position = wheelTransforms[i].position + transform.TransformDirection(sideOffset);
             g.transform.rotation = wheelTransforms[i].rotation;
 
             // Parenting makes the colliders move with the body.

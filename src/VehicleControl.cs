@@ -89,8 +89,8 @@ public class VehicleControl : MonoBehaviour
         }
         // Lean resets to 0 only when neither lean button is down. If both are down, left wins
         // because it is assigned last.
-        bool nothingPressed = true;
-        bool nothingPressed2 = true;
+        bool leanRightPressed = true;
+        bool leanLeftPressed = true;
         if (Buttonstates.LeanRightButtonDown)
         {
 
@@ -98,7 +98,7 @@ public class VehicleControl : MonoBehaviour
         }
         else
         {
-            nothingPressed = false;
+            leanRightPressed = false;
         }
 
         if (Buttonstates.LeanLeftButtonDown)
@@ -108,10 +108,10 @@ public class VehicleControl : MonoBehaviour
         }
         else
         {
-            nothingPressed2 = false;
+            leanLeftPressed = false;
 
         }
-        if (nothingPressed2 == false && nothingPressed == false) chassis.Lean = 0;
+        if (leanLeftPressed == false && leanRightPressed == false) chassis.Lean = 0;
 
         // This runs last so that, while the level menu shows, throttle is cut and the brake is
         // held whatever the buttons say.
