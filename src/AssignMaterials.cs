@@ -228,7 +228,6 @@ public Material RocksDessert;
             RoadSideRigt_Dir.renderer.material = CurrentRdSide;
             RoadSideLeft_Dir.renderer.material = CurrentRdSide;
             RoadDirt.renderer.material = CurrentDirtRoad;
-            RoadDirt.renderer.material = CurrentDirtRoad;
 
             SideObj_Left_1.renderer.material = CurrentTrees;
             SideObj_Left_2.renderer.material = CurrentTrees;

@@ -16,8 +16,8 @@ public Camera GUICam;
     {
         // Corners are local offsets from the button's position, projected through the GUI camera
         // into screen pixels.
-        Vector2 topLeft = (Vector2)GUICam.WorldToScreenPoint(button.transform.position + button.TopLeft);
-        Vector2 bottomRight = (Vector2)GUICam.WorldToScreenPoint(button.transform.position + button.BottomRight);
+        Vector2 topLeft = GUICam.WorldToScreenPoint(button.transform.position + button.TopLeft);
+        Vector2 bottomRight = GUICam.WorldToScreenPoint(button.transform.position + button.BottomRight);
 
         float height = topLeft.y - bottomRight.y;
 

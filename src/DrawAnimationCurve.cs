@@ -13,8 +13,7 @@ public static string Draw(AnimationCurve SourceCurve, Texture2D EmptyTexture, Te
      for (var i = 0; i < EmptyTexture.width; i++) {
          for (var j = 0; j < EmptyTexture.height; j++) {
              				
-			Color color = new Color();
-         	color = EmptyTexture.GetPixel(i,j); 			
+			Color color = EmptyTexture.GetPixel(i,j);
 	
 			TargetTexture.SetPixel(i, j, color);
 

@@ -348,8 +348,6 @@ public class GameEngine : MonoBehaviour {
 		
 		// Reset all settings
 		PlayerPrefs.DeleteAll();
-		for(int n = 0;n <= 9;n++){
-		}
 		
 		// Restart the game
 		Application.LoadLevel(Application.loadedLevelName);

@@ -912,7 +912,7 @@ public class Menu : MonoBehaviour {
 			{
 				Name=keyboard.text;
 				Email=string.Empty;
-				KeybordPromptText.Text=string.Empty + "Enter Your Email Address:";
+				KeybordPromptText.Text="Enter Your Email Address:";
 				keyboard = TouchScreenKeyboard.Open(Email, TouchScreenKeyboardType.EmailAddress);
 				ShowKeyboardEmail=true;
 				ShowKeyboard=false;
@@ -1188,7 +1188,7 @@ public class Menu : MonoBehaviour {
 	void NewsLetterSignup()
 	{
 		Name=string.Empty;
-		KeybordPromptText.Text=string.Empty + "Enter Your Name:";
+		KeybordPromptText.Text="Enter Your Name:";
 		keyboard = TouchScreenKeyboard.Open(Name, TouchScreenKeyboardType.Default);
 		ShowKeyboard=true;
 	}

@@ -97,8 +97,7 @@ public class VehicleChassis : MonoBehaviour {
             sc.radius = 0.1f;
             // JointSpring is a struct, so it is filled in completely and then assigned. Changing
             // fields on wc.suspensionSpring directly would only alter a copy.
-            JointSpring spring;
-            spring = new JointSpring(); 
+            JointSpring spring = new JointSpring();
 
             if (i == 0 || i == 1) {
                 wc.suspensionDistance = frontSuspensionDistance;
