@@ -44,11 +44,6 @@ public class MusicLoopPlayer : MonoBehaviour
 		string CurrentCharacter = Sequence.Substring(CurrentLoop,1);
 		int LoopIndex = int.Parse(CurrentCharacter);
 		audio.clip = Loops[LoopIndex];
-		// A fade-out holds until FadeIn, also across loops.
-		if (Fading == false)
-		{
-			audio.volume = GameEngine.MusicVolume;
-		}
 		audio.Play();
 	}
 	
