@@ -3,7 +3,8 @@ using Xunit;
 
 public class ShopTests
 {
-	const string ToEngineUpgrades = Play.ToMenu + "send Menu UpgradeButtonPressed\nwait 2.6\nsend Menu EngineUpgradeItemClicked\n";
+	const string ToUpgrades = Play.ToMenu + "send Menu UpgradeButtonPressed\nwait 2.6\n";
+	const string ToEngineUpgrades = ToUpgrades + "send Menu EngineUpgradeItemClicked\n";
 
 	[Fact]
 	public void AnUpgradeIsPaidOnceFittedKeptAndUsedInTheLevel()
@@ -22,7 +23,7 @@ public class ShopTests
 	[Fact]
 	public void ChassisUpgradesSetTheirFieldsAndTransmissionsTheirRatios()
 	{
-		string output = Play.Run(Play.ToMenu + "send Menu UpgradeButtonPressed\nwait 2.6\nsend Menu SuspensionUpgradeItemClicked\nsend Menu UpgradeItem3Selected\nsend Menu RearWheelRadiusUpgradeItemClicked\nsend Menu UpgradeItem1Selected\nsend Menu TransmissionUpgradeItemClicked\nsend Menu UpgradeItem1Selected\nframes 1\nload Level1\nwait 1\nshow @car VehicleChassis.frontSuspensionDistance VehicleChassis.rearSuspensionDistance VehicleChassis.rearWheelRadius VehicleChassis.frontWheelRadius VehicleEngine.gearRatios\nshow \"@car/Wheel Collider 3\" WheelCollider.radius WheelCollider.suspensionDistance\n", Play.Prefs("TBucks", 2000));
+		string output = Play.Run(ToUpgrades + "send Menu SuspensionUpgradeItemClicked\nsend Menu UpgradeItem3Selected\nsend Menu RearWheelRadiusUpgradeItemClicked\nsend Menu UpgradeItem1Selected\nsend Menu TransmissionUpgradeItemClicked\nsend Menu UpgradeItem1Selected\nframes 1\nload Level1\nwait 1\nshow @car VehicleChassis.frontSuspensionDistance VehicleChassis.rearSuspensionDistance VehicleChassis.rearWheelRadius VehicleChassis.frontWheelRadius VehicleEngine.gearRatios\nshow \"@car/Wheel Collider 3\" WheelCollider.radius WheelCollider.suspensionDistance\n", Play.Prefs("TBucks", 2000));
 		Assert.Equal("0.8", Play.Value(output, "VehicleChassis.frontSuspensionDistance"));
 		Assert.Equal("0.8", Play.Value(output, "VehicleChassis.rearSuspensionDistance"));
 		Assert.Equal("0.35", Play.Value(output, "VehicleChassis.rearWheelRadius"));
@@ -46,7 +47,7 @@ public class ShopTests
 	[Fact]
 	public void TheControllerWalksTheUpgradeItems()
 	{
-		string output = Play.Run(Play.ToMenu + "send Menu UpgradeButtonPressed\nwait 2.6\nsend Menu SelectPreviousUpgradeItem\nshow - Products.CurrentProductMenuItem\nsend Menu SelectNextUpgradeItem\nsend Menu SelectNextUpgradeItem\nshow - Products.CurrentProductMenuItem\n");
+		string output = Play.Run(ToUpgrades + "send Menu SelectPreviousUpgradeItem\nshow - Products.CurrentProductMenuItem\nsend Menu SelectNextUpgradeItem\nsend Menu SelectNextUpgradeItem\nshow - Products.CurrentProductMenuItem\n");
 		Assert.Equal("Rear Wheel Radius", Play.Value(output, "Products.CurrentProductMenuItem", "send Menu SelectPreviousUpgradeItem"));
 		Assert.Equal("Transmission", Play.Value(output, "Products.CurrentProductMenuItem"));
 	}
@@ -54,7 +55,7 @@ public class ShopTests
 	[Fact]
 	public void StoreShowsTheProductsAndAnUnpaidPurchaseAddsNoTBucks()
 	{
-		string output = Play.Run(Play.ToMenu + "send Menu UpgradeButtonPressed\nwait 2.6\nsend Menu GetMoreButtonPressed\nshow Menu\nshow Store\nsend Menu AdjustProductsUp\nsend Menu AdjustProductsUp\nsend Menu AdjustProductsUp\nsend Menu StoreBuyButtonPressed\nshow ClientMessage\nprefs TBucks\nsend Store CloseButtonPressed\nwait 0.6\nshow - Menu.MenuMode\nshow Menu\nshow Store\n", Play.Prefs("TBucks", 10));
+		string output = Play.Run(ToUpgrades + "send Menu GetMoreButtonPressed\nshow Menu\nshow Store\nsend Menu AdjustProductsUp\nsend Menu AdjustProductsUp\nsend Menu AdjustProductsUp\nsend Menu StoreBuyButtonPressed\nshow ClientMessage\nprefs TBucks\nsend Store CloseButtonPressed\nwait 0.6\nshow - Menu.MenuMode\nshow Menu\nshow Store\n", Play.Prefs("TBucks", 10));
 		Assert.Contains("Menu: active=True position=(0.00, 100.00", output);
 		Assert.Contains("text ProductButton(Clone)/Title=5000 TBucks\n  text ProductButton(Clone)/Description=A bag of TBucks\n  text ProductButton(Clone)/Price=$2.99", output);
 		Assert.Contains("text CloseStoreButton(Clone)/Label=Close", output);
